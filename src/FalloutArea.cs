@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FalloutArea : MonoBehaviour {
+
+	private void OnTriggerEnter(Collider other) {
+		// Any Player-tagged collider entering dies. It must carry an AstroController.
+		if(other.tag == "Player") {
+			other.GetComponent<AstroController>().Die();
+		}
+	}
+
+	void FixedUpdate() {
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FuelRefill : PickUp
+{
+    public override void OnPickUp(Collider other) {
+		SoundManager.instance.PlayFX("PickUpRefuel", GetComponent<AudioSource>());
+		AstroController ac = other.GetComponent<AstroController>();
+		// Sets fuel to a full 100 instead of adding to it.
+		ac.Fuel.Value = 100.0f;
+	}
+}
