@@ -3,8 +3,8 @@ using UnityEngine;
 public class FalloutArea : MonoBehaviour {
 
 	private void OnTriggerEnter(Collider other) {
-		// Any Player-tagged collider entering dies. It must carry an AstroController.
-		if(other.tag == "Player") {
+		// A living Player-tagged collider entering dies. It must carry an AstroController.
+		if(other.tag == "Player" && !other.GetComponent<AstroController>().dead) {
 			other.GetComponent<AstroController>().Die();
 		}
 	}
