@@ -196,18 +196,21 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	// The host presses and releases the mouse button with SetMouseButton.
+	// The host presses and releases the mouse button and keys with SetMouseButton and SetKey.
 	public static class Input
 	{
-		private static readonly HashSet<int> buttonsHeld = new HashSet<int>();
+		private static readonly HashSet<object> held = new HashSet<object>();
 		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches { get; set; } = new Touch[0];
-		public static bool GetMouseButton(int button) => buttonsHeld.Contains(button);
-		public static bool GetKey(KeyCode key) => false;
+		public static bool GetMouseButton(int button) => held.Contains(button);
+		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static Touch GetTouch(int index) => touches[index];
-		public static void SetMouseButton(int button, bool held)
+		public static void SetMouseButton(int button, bool down) => Hold(button, down);
+		public static void SetKey(KeyCode key, bool down) => Hold(key, down);
+
+		private static void Hold(object input, bool down)
 		{
-			if (held) buttonsHeld.Add(button); else buttonsHeld.Remove(button);
+			if (down) held.Add(input); else held.Remove(input);
 		}
 	}
 

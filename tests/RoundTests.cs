@@ -28,6 +28,7 @@ public class RoundTests : GameTest
 		Assert.True(Astro.HighestYPos.Value > 20f);
 		Assert.Equal(Mathf.FloorToInt(Astro.HighestYPos.Value), GameLogicManager.instance.RoundScore);
 		Assert.Equal(1, GameLogicManager.instance.TotalRoundsPlayed);
+		Assert.Contains("StopRocketBoost", output);
 		Assert.True(Astro.CurrentYPos.Value > -9f, "died at the screen's bottom, above the fallout area");
 		Assert.Equal(-3.48f, CameraPosition.y, 0.01f);
 
