@@ -1,6 +1,5 @@
 // The host's part: builds the "Loading" and "InGame" scenes as Unity would load them from the scene
 // files, every object and field wired as there; buttons call the public methods named in the design.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,8 +8,6 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	public static readonly string[] States = { "MainMenu", "TapToFly", "InGamePlaying", "InGameEnded", "GamePaused", "CharacterSelection", "ShareOnTwitter", "TutorialSlides", "IAP" };
-
 	public static void Register()
 	{
 		Engine.RegisterScene("Loading", BuildLoading);
@@ -141,7 +138,7 @@ public static class Scenes
 		selection.astronautSuits[4].customUnlockMessage = "SCORE 1000 IN ONE ROUND TO UNLOCK THIS SUIT.";
 
 		// One UI panel per state, holding its buttons.
-		var panels = States.ToDictionary(s => s, s => Obj(s, canvas));
+		var panels = GameStateManager.STATE_NAMES.ToDictionary(s => s, s => Obj(s, canvas));
 		Add<UIManager>("UIManager").panels = panels.Values.ToArray();
 		var menu = panels["MainMenu"];
 		Btn("Play", menu, () => fade.FadeAndChangeGameState("TapToFly"));

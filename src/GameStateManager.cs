@@ -14,7 +14,7 @@ public class GameStateManager : MonoBehaviour {
 		}
 	}
 
-	private static readonly string[] STATE_NAMES = { "MainMenu", "TapToFly", "InGamePlaying", "InGameEnded", "GamePaused", "CharacterSelection", "ShareOnTwitter", "TutorialSlides", "IAP" };
+	public static readonly string[] STATE_NAMES = { "MainMenu", "TapToFly", "InGamePlaying", "InGameEnded", "GamePaused", "CharacterSelection", "ShareOnTwitter", "TutorialSlides", "IAP" };
 
 	private Dictionary<string, GameState> gameStates = new Dictionary<string, GameState>();
 	private Dictionary<GameState, float> accumulatedStateTime = new Dictionary<GameState, float>();

@@ -1,4 +1,3 @@
-using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;

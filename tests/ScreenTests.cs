@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GooglePlayGames;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
