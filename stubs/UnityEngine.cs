@@ -150,7 +150,6 @@ namespace UnityEngine
 			float distance = toTarget.magnitude;
 			return distance <= maxDistanceDelta ? target : current + toTarget * (maxDistanceDelta / distance);
 		}
-		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
 	public struct Quaternion
