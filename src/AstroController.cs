@@ -92,7 +92,7 @@ public class AstroController : MonoBehaviour
 				InputTimer.Value += Time.deltaTime;
 			}
 		}else if(Input.touches.Length > 0){
-			if(!EventSystem.current.IsPointerOverGameObject(1)){
+			if(!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)){
 				inputPosLastUpdate = Input.GetTouch(0).position;
 				InputTimer.Value += Time.deltaTime;
 			}

@@ -42,8 +42,10 @@ public class AstronautSelection : MonoBehaviour {
 		GameStateManager.instance.CurrentGameState.Subscribe (state => {
 			if(state == GameStateManager.instance.GetGameStateFromName("CharacterSelection"))
 				Invoke("Show", 0.3f);
-			else
+			else{
+				CancelInvoke("Show");
 				Show(false);
+			}
 		}).AddTo(this);
 	}
 

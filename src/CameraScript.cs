@@ -18,6 +18,7 @@ public class CameraScript : MonoBehaviour {
 
 	public bool canMove;
 	private Coroutine GoToInGameStartPositionCoroutine;
+	private Coroutine ZoomCameraCoroutine;
 	public float moveSpeed = 0.05f;
 
 	private void Awake() {
@@ -60,11 +61,15 @@ public class CameraScript : MonoBehaviour {
 		});
 
 		player.GetComponent<AstroController>().IsUsingRocketBoost.Subscribe(val =>{
+			// Stops an unfinished zoom so the two cannot pull the field of view against each other.
+			if (ZoomCameraCoroutine != null) {
+				StopCoroutine(ZoomCameraCoroutine);
+			}
 			if (val) {
-				StartCoroutine(ZoomCamera(70));
+				ZoomCameraCoroutine = StartCoroutine(ZoomCamera(70));
 				
 			} else {
-				StartCoroutine(ZoomCamera(60));
+				ZoomCameraCoroutine = StartCoroutine(ZoomCamera(60));
 			}
 
 		});

@@ -79,6 +79,9 @@ public class TwitterManager : MonoBehaviour
 			string tweet = "I just scored " + GameLogicManager.instance.RoundScore.ToString("F0") + " points playing #TheAstro";
 			StartCoroutine(API.PostTweet(tweet,
 				consumerKey, consumerSecret, accessTokenResponse, OnPostTweet));
+		} else {
+			Debug.Log("OnAccessTokenCallback - failed.");
+			OnPostTweet(false);
 		}
 	}
 
@@ -88,8 +91,8 @@ public class TwitterManager : MonoBehaviour
 	/// <param name="success">If set to <c>true</c> success.</param>
 	void OnPostTweet(bool success)
 	{
-		// Subscribers hear only changes, so two results in a row with the same value notify once.
-		postTweetSuccess.Value = success;
+		// Force notify makes subscribers hear every result, even the same value twice in a row.
+		postTweetSuccess.SetValueAndForceNotify(success);
 	}
 
 

@@ -165,6 +165,7 @@ namespace UnityEngine
 		}
 
 		internal static void Invoke(MonoBehaviour target, string method, float delay) => invokes.Add((target, method, time + delay));
+		internal static void CancelInvoke(MonoBehaviour target, string method) => invokes.RemoveAll(i => i.target == target && i.method == method);
 
 		internal static void Destroy(Object obj, float delay)
 		{

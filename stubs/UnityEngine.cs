@@ -91,6 +91,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => routine.done = true;
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
 	}
 
 	// Plain hierarchy: position is the parent's position plus localPosition, and rotation is kept
@@ -193,6 +194,7 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position;
+		public int fingerId;
 	}
 
 	// The host presses and releases the mouse button and keys with SetMouseButton and SetKey.

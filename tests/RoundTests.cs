@@ -126,6 +126,13 @@ public class RoundTests : GameTest
 		Assert.Equal(9f, Astro.maxYVelo);
 		Assert.Equal(60f, Engine.Find<Camera>()[0].fieldOfView);
 		Assert.Equal((0.3f, 60f, 17f), (smoke.startLifetime, smoke.emission.rate.constant, smoke.shape.angle));
+
+		// A boost that ends before the camera has zoomed out still zooms back.
+		Astro.IsUsingRocketBoost.Value = true;
+		Do("wait 0.2");
+		Astro.IsUsingRocketBoost.Value = false;
+		Do("wait 1");
+		Assert.Equal(60f, Engine.Find<Camera>()[0].fieldOfView);
 	}
 
 	[Fact]

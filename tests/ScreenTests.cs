@@ -92,8 +92,10 @@ public class ScreenTests : GameTest
 		Assert.Contains("Request token not found.", output);
 		Assert.Contains("Twitter: authorization page opened", Do("click Play", "hold 1.5", "wait 5", "click Share"));
 		Assert.Equal("ShareOnTwitter", State);
+		var results = new List<bool>();
+		TwitterManager.instance.postTweetSuccess.Subscribe(results.Add);
 		Assert.DoesNotContain("Twitter: posted", Do("pin"));
-		Assert.False(TwitterManager.instance.postTweetSuccess.Value);
+		Assert.Equal(new[] { false, false }, results);
 
 		output = Do("pin 1234");
 		Assert.Contains("Twitter: posted \"I just scored " + GameLogicManager.instance.RoundScore + " points playing #", output);
