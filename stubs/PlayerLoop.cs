@@ -95,7 +95,7 @@ namespace UnityEngine
 		private static bool Alive(MonoBehaviour b) => b != null && b.gameObject.activeInHierarchy;
 
 		private static IEnumerable<MonoBehaviour> Scripts(bool enabledOnly) =>
-			objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => !enabledOnly || b.enabled);
+			Find<MonoBehaviour>().Where(b => !enabledOnly || b.enabled);
 
 		private static void Each(string method)
 		{
@@ -119,14 +119,14 @@ namespace UnityEngine
 
 		private static void Physics()
 		{
-			var bodies = objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody>()).Where(r => r != null).ToList();
+			var bodies = Find<Rigidbody>();
 			foreach (var r in bodies.Where(r => !r.isKinematic))
 			{
 				r.velocity += (Vector3.up * Gravity + r.force * (1f / r.mass)) * FrameTime;
 				r.transform.position += r.velocity * FrameTime;
 			}
 			foreach (var r in bodies) r.force = Vector3.zero;
-			var triggers = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()).Where(c => c.isTrigger).ToList();
+			var triggers = Find<BoxCollider>().Where(c => c.isTrigger).ToList();
 			foreach (var box in bodies.Select(r => r.GetComponent<BoxCollider>()).Where(c => c != null))
 				foreach (var trigger in triggers.Where(t => t.gameObject != box.gameObject))
 				{
