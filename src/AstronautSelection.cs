@@ -23,10 +23,10 @@ public class AstronautSelection : MonoBehaviour {
 
 
 	void Start(){
-		EventTrigger.Entry endDragEntry = new EventTrigger.Entry();
-		endDragEntry.eventID = EventTriggerType.Drag;
-		endDragEntry.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
-		eventTrigger.triggers.Add(endDragEntry);
+		EventTrigger.Entry dragEntry = new EventTrigger.Entry();
+		dragEntry.eventID = EventTriggerType.Drag;
+		dragEntry.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
+		eventTrigger.triggers.Add(dragEntry);
 
 		EventTrigger.Entry beginEntry = new EventTrigger.Entry();
 		beginEntry.eventID = EventTriggerType.BeginDrag;
@@ -70,7 +70,7 @@ public class AstronautSelection : MonoBehaviour {
 	public void OnDrag(PointerEventData data){
 		// Each drag event's movement is clamped to ±4 here, and MoveRail then limits the rail to
 		// 0.3 per call.
-		deltaX = Mathf.Clamp(data.delta.x, -4f, 4f);;
+		deltaX = Mathf.Clamp(data.delta.x, -4f, 4f);
 		MoveRail(deltaX);
 	}
 
@@ -78,8 +78,8 @@ public class AstronautSelection : MonoBehaviour {
 		// Rail x always stays within 0..STEP*(count-1); a swipe to the right lowers x.
 		float max = STEP * (astronautSuits.Length - 1);
 		float maxDelta = 0.3f;
-		float score = Mathf.Clamp(-deltaX, -maxDelta, maxDelta);
-		float xPos = Mathf.Clamp(rail.transform.localPosition.x + score, 0, max);
+		float railDelta = Mathf.Clamp(-deltaX, -maxDelta, maxDelta);
+		float xPos = Mathf.Clamp(rail.transform.localPosition.x + railDelta, 0, max);
 		Vector3 v = rail.transform.localPosition;
 		v.x = xPos;
 		rail.transform.localPosition = v;
@@ -89,8 +89,7 @@ public class AstronautSelection : MonoBehaviour {
 		float rPos = rail.localPosition.x;
 		// Picks the nearest slot: with STEP 3, x 4.4 gives ceil(0.97) = 1 and x 4.6 gives
 		// ceil(1.03) = 2.
-		int closestIndex = Mathf.Clamp(Mathf.CeilToInt((rPos - STEP / 2) / STEP), 0, astronautSuits.Length - 1);
-		return closestIndex;
+		return Mathf.Clamp(Mathf.CeilToInt((rPos - STEP / 2) / STEP), 0, astronautSuits.Length - 1);
 	}
 
 	public string GetSelectedSuitName(){
@@ -127,8 +126,7 @@ public class AstronautSelection : MonoBehaviour {
             if(MathUtilities.IsApproximately(deltaX,0, 0.0001f)){
 				Vector3 target = new Vector3(closestIndex * STEP, 0, 0);
 				if(!MathUtilities.IsApproximately(target, rail.transform.localPosition, 0.001f)){
-					Vector3 width = Vector3.MoveTowards(rail.transform.localPosition, target, 0.3f);
-					rail.transform.localPosition = width;
+					rail.transform.localPosition = Vector3.MoveTowards(rail.transform.localPosition, target, 0.3f);
 				}
             }else{
 				MoveRail(deltaX);
