@@ -23,7 +23,7 @@ public class AstroController : MonoBehaviour
 	private float initalJetPackForce;
 	private const float NORMAL_MAX_Y_VELO = 9f;
 	[HideInInspector]
-	public float maxYVelo = 9;
+	public float maxYVelo = NORMAL_MAX_Y_VELO;
 
 	public const float MAX_FUEL = 100f;
 	public ReactiveProperty<float> Fuel = new ReactiveProperty<float>(MAX_FUEL);
@@ -170,7 +170,7 @@ public class AstroController : MonoBehaviour
 		Show(true);
 		Fuel.Value = MAX_FUEL;
 		HighestYPos.Value = 0;
-		maxYVelo = 9;
+		maxYVelo = NORMAL_MAX_Y_VELO;
 		jetPackForce = initalJetPackForce;
 	}
 

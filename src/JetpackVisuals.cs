@@ -108,7 +108,7 @@ public class JetpackVisuals : MonoBehaviour
         {
             if (state == GameStateManager.instance.GetGameStateFromName("TapToFly"))
             {
-                flameLight.intensity = 0;
+                flameLight.intensity = MIN_LIGHT_INTENSITY;
                 flameMesh.SetActive(false);
                 ChangeFlameMeshZScale(MIN_FLAME_Z);
             }
@@ -121,7 +121,7 @@ public class JetpackVisuals : MonoBehaviour
             }
             else
             {
-                flameLight.intensity = 0;
+                flameLight.intensity = MIN_LIGHT_INTENSITY;
             }
         }).AddTo(this);
     }
