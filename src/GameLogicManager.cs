@@ -95,22 +95,19 @@ public class GameLogicManager : MonoBehaviour
             // e.g. each round from 100 to 499.
             if(value >= 1000)
             {
-                var achievementId = "invalid";
-                achievementId = "ACHIEVEMENT_ID_THOUSAND_ROUNDS";
+                var achievementId = "ACHIEVEMENT_ID_THOUSAND_ROUNDS";
 
                 GameServicesManager.instance.ReportAchievmentComplete(achievementId);
             }
             else if(value >= 500)
             {
-                var achievementId = "invalid";
-                achievementId = "ACHIEVEMENT_ID_FIVE_HUNDRED_ROUNDS";
+                var achievementId = "ACHIEVEMENT_ID_FIVE_HUNDRED_ROUNDS";
 
                 GameServicesManager.instance.ReportAchievmentComplete(achievementId);
             }
             else if(value >= 100)
             {
-                var achievementId = "invalid";
-                achievementId = "ACHIEVEMENT_ID_HUNDRED_ROUNDS";
+                var achievementId = "ACHIEVEMENT_ID_HUNDRED_ROUNDS";
 
                 GameServicesManager.instance.ReportAchievmentComplete(achievementId);
             }
@@ -152,8 +149,7 @@ public class GameLogicManager : MonoBehaviour
             // report again.
             if (value != (PlayerPrefs.GetInt("HasUnlockedRubySuit", 0) == 1))
             {
-                var achievementId = "invalid";
-                achievementId = "ACHIEVEMENT_ID_RUBY_SUIT";
+                var achievementId = "ACHIEVEMENT_ID_RUBY_SUIT";
 
                 GameServicesManager.instance.ReportAchievmentComplete(achievementId);
             }

@@ -84,8 +84,7 @@ public class GameServicesManager : MonoBehaviour
                     }
 
                     // The welcome achievement is reported every time the list is first loaded.
-                    string achId = "invalid";
-                    achId = "ACHIEVEMENT_ID_WELCOME_TRAVELLER";
+                    string achId = "ACHIEVEMENT_ID_WELCOME_TRAVELLER";
                     ReportAchievmentComplete(achId);
 
                     callback(success);
@@ -187,8 +186,7 @@ public class GameServicesManager : MonoBehaviour
     /// </summary>
     public void ReportHighscore(long val)
     {
-        var board = "invalid";
-        board = "LEADERBOARD_ID_HIGHSCORE";
+        var board = "LEADERBOARD_ID_HIGHSCORE";
 
         if (Social.localUser.authenticated)
         {
